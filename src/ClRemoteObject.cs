@@ -9,6 +9,11 @@ namespace GaldaRen {
 		public delegate void CallEventHandler(ClFilepathEventArg e);
 		public event CallEventHandler OnTransfer;
 
+		// リースを無期限に（アイドル後も二重起動から呼べるように）
+		public override object InitializeLifetimeService() {
+			return null;
+		}
+
 		public void DataTransfer(string[] _filepathArray) {
 			// With no handler attached the list is dropped without error.
 			if (OnTransfer != null) {

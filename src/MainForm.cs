@@ -662,6 +662,7 @@ namespace GaldaRen {
 			OutputDirMenuItem.Name = "OutputDirMenuItem";
 			OutputDirMenuItem.Size = new Size(169, 22);
 			OutputDirMenuItem.Text = "出力先を設定(&O)...";
+			OutputDirMenuItem.Click += BtnOutDirClick;
 
 			// helpMenuItem
 			helpMenuItem.DropDownItems.AddRange(new ToolStripItem[] { aboutMenuItem });
