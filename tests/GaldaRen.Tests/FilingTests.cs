@@ -6,7 +6,7 @@ namespace GaldaRen.Tests {
 	public class FilingTests {
 		readonly string dir = Media.TempDir();
 
-		ClFileItem File(string mark, string name, byte[] data) {
+		ClFileItem Item(string mark, string name, byte[] data) {
 			return new ClFileItem(mark, Media.Write(dir, Path.Combine("in", name), data), "待機中");
 		}
 
@@ -26,49 +26,49 @@ namespace GaldaRen.Tests {
 		[InlineData(3, 2, 2, "2013_04")]
 		[InlineData(4, 3, 3, "2013/2013.04")]
 		public void ExecuteCopiesIntoTheDateFolderOfEachLayout(int layer, int format, int weekday, string folder) {
-			var item = File("*", "a.jpg", Media.Jpeg(Media.Tiff(true, "2013:04:25 10:20:30")));
+			var item = Item("*", "a.jpg", Media.Jpeg(Media.Tiff(true, "2013:04:25 10:20:30")));
 			new ClFilingExecutor(Settings(layer, format, weekday)).DoFilingOneItem(item);
 			Assert.Equal("コピー完了", item.result);
-			Assert.True(System.IO.File.Exists(Path.Combine(Out(folder), "a.jpg")));
-			Assert.True(System.IO.File.Exists(item.filePath));
+			Assert.True(File.Exists(Path.Combine(Out(folder), "a.jpg")));
+			Assert.True(File.Exists(item.filePath));
 		}
 
 		[Fact]
 		public void MoveLeavesNoSourceAndAnExistingTargetIsNotTouched() {
 			var st = Settings();
 			st.ToMoveChecked = true;
-			var item = File("*", "a.jpg", Media.Jpeg(Media.Tiff(false, "2013:04:25 10:20:30")));
+			var item = Item("*", "a.jpg", Media.Jpeg(Media.Tiff(false, "2013:04:25 10:20:30")));
 			new ClFilingExecutor(st).DoFilingOneItem(item);
 			Assert.Equal("移動完了", item.result);
 			Assert.Equal("-", item.fileType);
-			Assert.False(System.IO.File.Exists(item.filePath));
+			Assert.False(File.Exists(item.filePath));
 
-			var again = File("*", "a.jpg", new byte[0]);
-			System.IO.File.WriteAllBytes(again.filePath, Media.Jpeg(Media.Tiff(true, "2013:04:25 00:00:00")));
+			var again = Item("*", "a.jpg", new byte[0]);
+			File.WriteAllBytes(again.filePath, Media.Jpeg(Media.Tiff(true, "2013:04:25 00:00:00")));
 			new ClFilingExecutor(st).DoFilingOneItem(again);
 			Assert.Equal("同名ファイルあり", again.result);
-			Assert.True(System.IO.File.Exists(again.filePath));
-			Assert.Equal(Media.Jpeg(Media.Tiff(false, "2013:04:25 10:20:30")), System.IO.File.ReadAllBytes(Path.Combine(Out("2013-04-25"), "a.jpg")));
+			Assert.True(File.Exists(again.filePath));
+			Assert.Equal(Media.Jpeg(Media.Tiff(false, "2013:04:25 10:20:30")), File.ReadAllBytes(Path.Combine(Out("2013-04-25"), "a.jpg")));
 		}
 
 		[Fact]
 		public void FileWithoutDateFollowsTheIsolationChoice() {
 			var st = Settings();
-			var item = File("*", "none.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+			var item = Item("*", "none.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
 			new ClFilingExecutor(st).DoFilingOneItem(item);
 			Assert.Equal("撮影日なし", item.result);
 
 			st.ToIsolateChecked = true;
 			st.ToIsolate = true;
 			new ClFilingExecutor(st).DoFilingOneItem(item);
-			Assert.True(System.IO.File.Exists(Path.Combine(Out("撮影日なし"), "none.jpg")));
+			Assert.True(File.Exists(Path.Combine(Out("撮影日なし"), "none.jpg")));
 
 			st.ToIsolate = false;
 			st.ToDivByModDate = true;
 			var modified = new DateTime(2020, 2, 29, 12, 0, 0);
-			System.IO.File.SetLastWriteTime(item.filePath, modified);
+			File.SetLastWriteTime(item.filePath, modified);
 			new ClFilingExecutor(st).DoFilingOneItem(item);
-			Assert.True(System.IO.File.Exists(Path.Combine(Out("2020-02-29_更新日"), "none.jpg")));
+			Assert.True(File.Exists(Path.Combine(Out("2020-02-29_更新日"), "none.jpg")));
 		}
 
 		[Fact]
@@ -94,10 +94,10 @@ namespace GaldaRen.Tests {
 
 		[Fact]
 		public void HeifDateComesFromItsExifItem() {
-			var item = File("=", "h.heic", Media.Heif(Media.Tiff(false, "2013:04:25 10:20:30")));
+			var item = Item("=", "h.heic", Media.Heif(Media.Tiff(false, "2013:04:25 10:20:30")));
 			Assert.Equal(new DateTime(2013, 4, 25, 10, 20, 30), ClHeifInfo.GetDateTimeOriginal(item.filePath));
 			new ClFilingExecutor(Settings()).DoFilingOneItem(item);
-			Assert.True(System.IO.File.Exists(Path.Combine(Out("2013-04-25"), "h.heic")));
+			Assert.True(File.Exists(Path.Combine(Out("2013-04-25"), "h.heic")));
 		}
 	}
 }
