@@ -38,9 +38,8 @@ namespace GaldaRen {
 			comboWeekday.SelectedIndex = 0;
 			Text = Text + " - ver. " + VersionNumber();
 
-			// The config file lives in the current working directory, not beside the executable,
-			// so launching from another folder reads and writes a different file.
-			configPath = System.IO.Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "GaldaRen.conf";
+			// The config file lives beside the executable, whatever folder the program is launched from.
+			configPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "GaldaRen.conf";
 
 			toAbortProcess = false;
 		}
@@ -87,7 +86,7 @@ namespace GaldaRen {
 
 		// メインメニュー > ファイル > 終了
 		void QuitMenuItemClick(object sender, EventArgs e) {
-			Environment.Exit(0);
+			Close();
 		}
 
 		// メインメニュー > ヘルプ > バージョン情報
@@ -331,7 +330,8 @@ namespace GaldaRen {
 			                "",
 			                MessageBoxButtons.OK);
 			// Reset only after the message box, so the text above can tell an aborted run from a
-			// completed one.
+			// completed one. An aborted run can be carried on with 実行 once it has stopped.
+			btnExecute.Enabled = toAbortProcess;
 			toAbortProcess = false;
 
 			// 操作可能状態to
@@ -481,7 +481,6 @@ namespace GaldaRen {
 				// Only sets the flag; the running loop sees it before the next item and finishes
 				// the cleanup.
 				btnAbort.Visible = false;
-				btnExecute.Enabled = true;
 				toAbortProcess = true;
 				pgBar1.Value = 0;
 			}

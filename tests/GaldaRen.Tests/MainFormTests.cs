@@ -63,16 +63,17 @@ namespace GaldaRen.Tests {
 				Assert.Empty(Rows(form));
 				Assert.False(Field<Button>(form, "btnExecute").Enabled);
 
-				// 閉じると作業フォルダの GaldaRen.conf に書き，次の起動で戻る
+				// 終了メニューで閉じると実行ファイルの隣の GaldaRen.conf に書き，次の起動で戻る
 				Field<ComboBox>(form, "comboLayer").SelectedIndex = 2;
 				Field<CheckBox>(form, "checkToMove").Checked = true;
 				Field<TextBox>(form, "txtOutDir").Text = dir;
 				var isoForm = Field<ClIsolateForm>(form, "isoForm");
 				isoForm.ToDivByModDate = true;
 				isoForm.SuffixForModDate = "_mod";
-				Call(form, "MainFormFormClosed", form, new FormClosedEventArgs(CloseReason.UserClosing));
+				Assert.NotEqual(IntPtr.Zero, form.Handle);
+				Call(form, "QuitMenuItemClick", form, EventArgs.Empty);
 			}
-			Assert.True(File.Exists(Path.Combine(dir, "GaldaRen.conf")));
+			Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "GaldaRen.conf")));
 			using (var form = new MainForm()) {
 				var isoForm = new ClIsolateForm();
 				form.GetType().GetField("isoForm", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, isoForm);
@@ -82,6 +83,40 @@ namespace GaldaRen.Tests {
 				Assert.Equal(2, Field<ComboBox>(form, "comboLayer").SelectedIndex);
 				Assert.True(Field<CheckBox>(form, "checkToMove").Checked);
 				Assert.Equal(dir, Field<TextBox>(form, "txtOutDir").Text);
+			}
+		}
+
+		[Fact]
+		public void AbortedRunStopsAfterTheCurrentFileAndOnlyThenLetsExecuteCarryOn() {
+			string dir = Media.TempDir();
+			// 書き手が来るまで読み手を待たせる FIFO が処理中のファイル
+			string slow = Path.Combine(dir, "a.jpg");
+			System.Diagnostics.Process.Start("mkfifo", slow).WaitForExit();
+			string next = Media.Write(dir, "b.jpg", Media.Jpeg(Media.Tiff(true, "2013:04:25 10:20:30")));
+			using (var form = new MainForm())
+			using (var answer = new Timer { Interval = 50 }) {
+				// 確認とメッセージにはすべて Yes (OK) で答える
+				answer.Tick += (s, e) => {
+					foreach (var open in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList()) {
+						open.DialogResult = DialogResult.Yes;
+					}
+				};
+				answer.Start();
+				form.GetType().GetField("isoForm", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new ClIsolateForm());
+				Field<TextBox>(form, "txtOutDir").Text = dir;
+				Call(form, "AddFilesToListView", new object[] { new[] { slow, next } });
+				var execute = Field<Button>(form, "btnExecute");
+				Call(form, "BtnExecuteClick", form, EventArgs.Empty);
+				Call(form, "BtnAbortClick", form, EventArgs.Empty);
+				Assert.False(execute.Enabled);
+
+				// 書き手は別プロセス
+				System.Diagnostics.Process.Start("sh", "-c \"echo x > " + slow + "\"");
+				for (var end = DateTime.Now.AddSeconds(10); !execute.Enabled && DateTime.Now < end; ) {
+					Application.DoEvents();
+				}
+				Assert.True(execute.Enabled);
+				Assert.Equal(new[] { "* a.jpg 撮影日なし", "* b.jpg 待機中" }, Rows(form));
 			}
 		}
 	}
