@@ -35,7 +35,9 @@ namespace GaldaRen.Tests {
 			Media.Write(dir, "sub/deep/c.heic", new byte[1]);
 			Media.Write(dir, "d.txt", new byte[1]);
 			Media.Write(dir, ".e.jpg", new byte[1]);
-			Environment.CurrentDirectory = dir;
+			// 前の実行の設定ファイルが残っていると保存されたかどうかがわからない
+			string conf = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "GaldaRen.conf");
+			File.Delete(conf);
 			using (var form = new MainForm()) {
 				Call(form, "MainFormLoad", form, EventArgs.Empty);
 				// 二重起動側は別のアプリケーションドメインから
@@ -73,7 +75,7 @@ namespace GaldaRen.Tests {
 				Assert.NotEqual(IntPtr.Zero, form.Handle);
 				Call(form, "QuitMenuItemClick", form, EventArgs.Empty);
 			}
-			Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "GaldaRen.conf")));
+			Assert.True(File.Exists(conf));
 			using (var form = new MainForm()) {
 				var isoForm = new ClIsolateForm();
 				form.GetType().GetField("isoForm", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, isoForm);
