@@ -464,7 +464,7 @@ namespace GaldaRen {
 		}
 
 		// Menu > File > Add Files
-		void ToolStripMenuItem1Click(object sender, EventArgs e) {
+		void AddFilesMenuItemClick(object sender, EventArgs e) {
 			openFileDialog1.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 			if (openFileDialog1.ShowDialog() == DialogResult.OK) {
 				AddFilesToListView(openFileDialog1.FileNames);
@@ -515,7 +515,7 @@ namespace GaldaRen {
 
 		IContainer components;
 		OpenFileDialog openFileDialog1;
-		ToolStripMenuItem toolStripMenuItem1;
+		ToolStripMenuItem addFilesMenuItem;
 		CheckBox checkOffsetDate;
 		ToolStripMenuItem SettingMenuItem;
 		SaveFileDialog saveFileDialog1;
@@ -568,7 +568,7 @@ namespace GaldaRen {
 			var resources = new ComponentResourceManager(typeof(MainForm));
 			menuStrip1 = new MenuStrip();
 			fileMenuItem = new ToolStripMenuItem();
-			toolStripMenuItem1 = new ToolStripMenuItem();
+			addFilesMenuItem = new ToolStripMenuItem();
 			ExportMenuItem = new ToolStripMenuItem();
 			quitMenuItem = new ToolStripMenuItem();
 			SettingMenuItem = new ToolStripMenuItem();
@@ -627,16 +627,16 @@ namespace GaldaRen {
 			menuStrip1.Text = "menuStrip1";
 
 			// fileMenuItem
-			fileMenuItem.DropDownItems.AddRange(new ToolStripItem[] { toolStripMenuItem1, ExportMenuItem, quitMenuItem });
+			fileMenuItem.DropDownItems.AddRange(new ToolStripItem[] { addFilesMenuItem, ExportMenuItem, quitMenuItem });
 			fileMenuItem.Name = "fileMenuItem";
 			fileMenuItem.Size = new Size(67, 20);
 			fileMenuItem.Text = "ファイル(&F)";
 
-			// toolStripMenuItem1
-			toolStripMenuItem1.Name = "toolStripMenuItem1";
-			toolStripMenuItem1.Size = new Size(207, 22);
-			toolStripMenuItem1.Text = "ファイルを追加(&A)";
-			toolStripMenuItem1.Click += ToolStripMenuItem1Click;
+			// addFilesMenuItem
+			addFilesMenuItem.Name = "addFilesMenuItem";
+			addFilesMenuItem.Size = new Size(207, 22);
+			addFilesMenuItem.Text = "ファイルを追加(&A)";
+			addFilesMenuItem.Click += AddFilesMenuItemClick;
 
 			// ExportMenuItem
 			ExportMenuItem.Enabled = false;
